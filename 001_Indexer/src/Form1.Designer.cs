@@ -58,6 +58,7 @@ namespace Indexer
             this.textBoxFilter.Name = "textBoxFilter";
             this.textBoxFilter.Size = new System.Drawing.Size(530, 20);
             this.textBoxFilter.TabIndex = 1;
+            this.textBoxFilter.TextChanged += new System.EventHandler(this.textBoxFilter_TextChanged);
             // 
             // checkBoxDownhole
             // 
@@ -71,6 +72,7 @@ namespace Indexer
             this.checkBoxDownhole.TabIndex = 2;
             this.checkBoxDownhole.Text = "Include downhole";
             this.checkBoxDownhole.UseVisualStyleBackColor = true;
+            this.checkBoxDownhole.CheckedChanged += new System.EventHandler(this.checkBoxDownhole_CheckedChanged);
             // 
             // listView1
             // 
@@ -140,6 +142,7 @@ namespace Indexer
             this.Icon = global::Indexer.Properties.Resources.Solmetro_32x32;
             this.Name = "Form1";
             this.Text = "Indexer";
+            this.Load += new System.EventHandler(this.Form1_Load);
             this.FormClosed += new System.Windows.Forms.FormClosedEventHandler(this.Form1_FormClosed);
             this.ResumeLayout(false);
             this.PerformLayout();

@@ -162,10 +162,10 @@ namespace Indexer
                     {
                         try
                         {
-                            // Without subfolders, the path up to and including the last backslash
+                            // Without subfolders, the path up to and including the last separator
                             // must equal the directory exactly, so directory has to end with a
-                            // backslash.
-                            if (filename.Substring(0, filename.LastIndexOf('\\') + 1) != directory)
+                            // separator.
+                            if (filename.Substring(0, filename.LastIndexOf(Path.DirectorySeparatorChar) + 1) != directory)
                             {
                                 continue;
                             }
@@ -232,6 +232,7 @@ namespace Indexer
                     else
                     {
                         var fileInfo = new Details(filename, string.Empty, string.Empty, string.Empty, null, string.Empty, string.Empty, false, string.Empty);
+                        fileInfo.Unsupported = true;
                         fileInfo.Missing = !File.Exists(filename);
                         fileInfo.Expired = fileInfo.LastWriteTime > fileLastModified;
                         lock (itemsUnsupported)
