@@ -3,6 +3,8 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.IO;
 using System.Linq;
+using System.Reflection;
+using System.Runtime.InteropServices;
 using System.Windows.Forms;
 using System.Xml.Serialization;
 using Indexer;
@@ -24,11 +26,14 @@ namespace Tests
             Program.MultiSelect = Program.UseClipboard = Program.HaveHwnd = false;
             Program.IncludeSubfolders = Program.DumpUnsupported = Program.SortByDate = false;
             Settings.Default.includeDownhole = false;
+            Settings.Default.sortColumn = 0;
+            Settings.Default.sortAscending = true;
             Directory.CreateDirectory(_Folder);
             WriteDataFile("a.cmp", 9003, "12-345", "Acme", null);
             WriteDataFile("b.cmp", 9011, "9", "Bolt", "LONG-UWI-64");
             WriteDataFile("c.cmp", 1234, "A12", "Core", null);
             WriteDataFile("d.bin", 9003, "10", "Dyn", null);
+            File.SetLastWriteTime(Path.Combine(_Folder, "c.cmp"), DateTime.Now.AddDays(-2));
             File.WriteAllText(Path.Combine(_Folder, "e.cmp"), "no index info here");
         }
 
@@ -57,6 +62,57 @@ namespace Tests
         private static T Find<T>(Form form)
         {
             return form.Controls.OfType<T>().Single();
+        }
+
+        [DllImport("libc")]
+        private static extern int dup(int fd);
+        [DllImport("libc")]
+        private static extern int dup2(int fd, int fd2);
+
+        /// <summary>
+        /// What is written to the process's standard output, by Console or by native code, while
+        /// the action runs.
+        /// </summary>
+        private static string StandardOutput(Action action)
+        {
+            string file = Path.GetTempFileName();
+            int saved = dup(1);
+            using (FileStream stream = new FileStream(file, FileMode.Create))
+            {
+                dup2((int)stream.SafeFileHandle.DangerousGetHandle(), 1);
+                try
+                {
+                    action();
+                }
+                finally
+                {
+                    Console.Out.Flush();
+                    dup2(saved, 1);
+                }
+            }
+            string text = File.ReadAllText(file);
+            File.Delete(file);
+            return text;
+        }
+
+        private static void Raise(Control control, string method, EventArgs e)
+        {
+            typeof(ListView).GetMethod(method, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(control, new object[] { e });
+        }
+
+        private static void Activate(Form1 form, params string[] names)
+        {
+            ListView list = Find<ListView>(form);
+            foreach (ListViewItem item in list.Items)
+            {
+                item.Selected = names.Contains(item.Text);
+            }
+            Raise(list, "OnItemActivate", EventArgs.Empty);
+        }
+
+        private static string[] Serials(Form form)
+        {
+            return Find<ListView>(form).Items.Cast<ListViewItem>().Select(x => x.SubItems[2].Text).ToArray();
         }
 
         private static string[] Rows(Form form)
@@ -126,18 +182,7 @@ namespace Tests
         public void DumpPrintsUnsupportedFiles()
         {
             Program.DumpUnsupported = true;
-            StringWriter output = new StringWriter();
-            TextWriter console = Console.Out;
-            Console.SetOut(output);
-            try
-            {
-                Start().Close();
-            }
-            finally
-            {
-                Console.SetOut(console);
-            }
-            Assert.Equal(Path.Combine(_Folder, "e.cmp") + Environment.NewLine, output.ToString());
+            Assert.Equal(Path.Combine(_Folder, "e.cmp") + "\n", StandardOutput(() => Start().Close()));
         }
 
         [Fact]
@@ -176,6 +221,57 @@ namespace Tests
                 Assert.Equal(unsupported, unsupportedItems.Single().FileName);
                 doc.Refresh(unsupportedItems.Concat(surface));
             }
+        }
+
+        [Fact]
+        public void ColumnClickSortsTogglesAndIsKept()
+        {
+            Settings.Default.includeDownhole = true;
+            Program.DoBIN = true;
+            using (Form1 form = Start())
+            {
+                Raise(Find<ListView>(form), "OnColumnClick", new ColumnClickEventArgs(2));
+                Assert.Equal(new[] { "9", "10", "12345", "A12" }, Serials(form));
+                Raise(Find<ListView>(form), "OnColumnClick", new ColumnClickEventArgs(2));
+                Assert.Equal(new[] { "A12", "12345", "10", "9" }, Serials(form));
+                form.Close();
+            }
+            using (Form1 form = Start())
+            {
+                Assert.Equal(new[] { "A12", "12345", "10", "9" }, Serials(form));
+                form.Close();
+            }
+            Program.SortByDate = true;
+            using (Form1 form = Start())
+            {
+                Assert.Equal("A12", Serials(form).Last());
+                form.Close();
+            }
+        }
+
+        [Fact]
+        public void ActivatedRowsGoToStandardOutputAndTheWindowCloses()
+        {
+            Program.MultiSelect = true;
+            Form1 form = Start();
+            Assert.Equal(Path.Combine(_Folder, "a.cmp") + "\n" + Path.Combine(_Folder, "b.cmp") + "\n", StandardOutput(() => Activate(form, "a", "b")));
+            Assert.True(form.IsDisposed);
+        }
+
+        [Fact]
+        public void ActivatedRowGoesToClipboard()
+        {
+            Program.UseClipboard = true;
+            Activate(Start(), "b");
+            Assert.Equal(Path.Combine(_Folder, "b.cmp"), Clipboard.GetText());
+        }
+
+        [Fact]
+        public void ActivatedRowGoesToWindowAsCopyData()
+        {
+            Program.HaveHwnd = true;
+            Program.Hwnd = 1234;
+            Assert.Equal("WM_COPYDATA to 1234: " + Path.Combine(_Folder, "a.cmp") + "\n", StandardOutput(() => Activate(Start(), "a")));
         }
     }
 }

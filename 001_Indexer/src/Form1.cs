@@ -4,6 +4,7 @@ namespace Indexer
     using System.Collections.Generic;
     using System.IO;
     using System.Linq;
+    using System.Runtime.InteropServices;
     using System.Text;
     using System.Windows.Forms;
     using System.Xml.Linq;
@@ -17,6 +18,7 @@ namespace Indexer
     public partial class Form1 : Utilities.RestorableForm
     {
         private string _Folder;
+        private ListViewColumnSorter _ColumnSorter = new ListViewColumnSorter();
         private IndexDoc _IndexDoc;
         private List<Details> _ItemsSurface = new List<Details>();
         private List<Details> _ItemsDownhole = new List<Details>();
@@ -30,6 +32,11 @@ namespace Indexer
             _Folder = Path.GetFullPath(Program._Args.Count > 0 ? Program._Args[0] : Directory.GetCurrentDirectory());
             pathLabel1.Text = _Folder;
             WindowRestoreState = Settings.Default.windowState;
+            listView1.MultiSelect = Program.MultiSelect;
+            // /bydate starts with the newest first; otherwise the last sort is kept.
+            _ColumnSorter.SortColumn = Program.SortByDate ? 5 : Settings.Default.sortColumn;
+            _ColumnSorter.Order = (Settings.Default.sortAscending && !Program.SortByDate) ? SortOrder.Ascending : SortOrder.Descending;
+            listView1.ListViewItemSorter = _ColumnSorter;
         }
 
         private void Form1_Load(object sender, EventArgs e)
@@ -72,6 +79,7 @@ namespace Indexer
                 }
             }
             FillListView();
+            listView1.SetSortIcon(_ColumnSorter.SortColumn, _ColumnSorter.Order);
 
             // The stored widths belong to the folder they were saved for.
             if (Settings.Default.lastFolderHash == _Folder.GetHashCode())
@@ -150,6 +158,64 @@ namespace Indexer
         private void checkBoxDownhole_CheckedChanged(object sender, EventArgs e)
         {
             FillListView();
+        }
+
+        private void listView1_ColumnClick(object sender, ColumnClickEventArgs e)
+        {
+            // The same column again toggles the order; another column starts ascending.
+            if (e.Column == _ColumnSorter.SortColumn)
+            {
+                _ColumnSorter.Order = (_ColumnSorter.Order == SortOrder.Ascending) ? SortOrder.Descending : SortOrder.Ascending;
+            }
+            else
+            {
+                _ColumnSorter.SortColumn = e.Column;
+                _ColumnSorter.Order = SortOrder.Ascending;
+            }
+            listView1.Sort();
+            listView1.SetSortIcon(_ColumnSorter.SortColumn, _ColumnSorter.Order);
+            Settings.Default.sortColumn = _ColumnSorter.SortColumn;
+            Settings.Default.sortAscending = (_ColumnSorter.Order == SortOrder.Ascending);
+        }
+
+        /// <summary>
+        /// Hands each chosen file's full path on: to the window given with /hwnd, else to the
+        /// clipboard with /clip, else to standard output; then the window closes.
+        /// </summary>
+        private void listView1_ItemActivate(object sender, EventArgs e)
+        {
+            List<string> paths = listView1.SelectedItems.Cast<ListViewItem>().Select(x => ((Details)x.Tag).FileName).ToList();
+            if (Program.HaveHwnd)
+            {
+                paths.ForEach(SendPath);
+            }
+            else if (Program.UseClipboard)
+            {
+                Clipboard.SetText(String.Join(Environment.NewLine, paths));
+            }
+            else
+            {
+                paths.ForEach(Console.WriteLine);
+            }
+            Close();
+        }
+
+        private void SendPath(string path)
+        {
+            CopyDataStuff.IpcStruct message = new CopyDataStuff.IpcStruct();
+            message.Message = path;
+            CopyDataStuff.COPYDATASTRUCT data = new CopyDataStuff.COPYDATASTRUCT();
+            data.cbData = Marshal.SizeOf(message);
+            data.lpData = Marshal.AllocHGlobal(data.cbData);
+            try
+            {
+                Marshal.StructureToPtr(message, data.lpData, false);
+                CopyDataStuff.NativeMethod.SendMessage(new IntPtr(Program.Hwnd), CopyDataStuff.WM_COPYDATA, Handle, ref data);
+            }
+            finally
+            {
+                Marshal.FreeHGlobal(data.lpData);
+            }
         }
 
         private void Form1_FormClosed(object sender, FormClosedEventArgs e)
