@@ -29,6 +29,7 @@ namespace Tests
 
         [Theory]
         [InlineData("data/header.xlsx", "/h", "", "Ann,\"Paris, France\",1|Bob,Oslo,2|Cy,Rome,3|")]
+        [InlineData("data/header.xlsx", "/s", "Quotes", "\"He said \"\"hi\"\"\",\"Rome|Italy\"|")]
         [InlineData("data/two.xls", "/s", "Second", "S11,S12,S13,S14|S21,S22,S23,S24|S31,S32,S33,S34|S41,S42,S43,S44|")]
         [InlineData("data/two.xls", "/b", "R2C2 /e R3C3", "F22,F23|F32,F33|")]
         public void ConvertsSheetToCsv(string source, string option, string value, string expected)

@@ -207,10 +207,10 @@ namespace xls2csv
 
                                     string cellVal = cell.ToString();
 
-                                    // Only commas trigger quoting; quotes or line breaks inside a
-                                    // value are written as they are.
-                                    if (cellVal.Contains(","))
-                                        cellVal = string.Format("\"{0}\"", cellVal);
+                                    // A value holding a comma, a quote or a line break is quoted,
+                                    // with its quotes doubled.
+                                    if (cellVal.IndexOfAny(new[] { ',', '"', '\r', '\n' }) >= 0)
+                                        cellVal = string.Format("\"{0}\"", cellVal.Replace("\"", "\"\""));
 
                                     csvWriter.Write(cellVal);
 
