@@ -33,7 +33,7 @@ namespace Indexer
             FileName = fileName;
             // Serial keeps only letters and digits, so "12-345 " becomes "12345"; this value is
             // also the ListViewItem key and the sort key for column 2.
-            Serial = new string(serial.Where<char>(c => char.IsLetterOrDigit(c)).ToArray<char>());
+            Serial = new string(serial.Where(c => char.IsLetterOrDigit(c)).ToArray());
             Version = version;
             // Control characters are stripped because these values are written as XML attributes,
             // where most of them are not allowed.
@@ -78,7 +78,7 @@ namespace Indexer
             {
                 return String.Empty;
             }
-            return new String(str.Where<char>(c => !char.IsControl(c)).ToArray<char>());
+            return new String(str.Where(c => !char.IsControl(c)).ToArray());
         }
         // Properties
         public ListViewItem Item { get; private set; }
@@ -115,8 +115,7 @@ namespace Indexer
         {
             get
             {
-                var str = this._FileName;
-                return (str ?? string.Empty);
+                return (this._FileName ?? string.Empty);
             }
             set
             {
@@ -127,8 +126,7 @@ namespace Indexer
         {
             get
             {
-                var str = this._Serial;
-                return (str ?? string.Empty);
+                return (this._Serial ?? string.Empty);
             }
             set
             {
@@ -156,8 +154,7 @@ namespace Indexer
         {
             get
             {
-                var str = this._UWI_A;
-                return (str ?? string.Empty);
+                return (this._UWI_A ?? string.Empty);
             }
             set
             {
@@ -168,8 +165,7 @@ namespace Indexer
         {
             get
             {
-                var str = this._Company;
-                return (str ?? string.Empty);
+                return (this._Company ?? string.Empty);
             }
             set
             {
@@ -180,8 +176,7 @@ namespace Indexer
         {
             get
             {
-                var str = this._Version;
-                return (str ?? string.Empty);
+                return (this._Version ?? string.Empty);
             }
             set
             {
@@ -192,8 +187,7 @@ namespace Indexer
         {
             get
             {
-                var str = this._Status;
-                return (str ?? string.Empty);
+                return (this._Status ?? string.Empty);
             }
             set
             {
@@ -204,8 +198,7 @@ namespace Indexer
         {
             get
             {
-                var str = this._TestDesc;
-                return (str ?? string.Empty);
+                return (this._TestDesc ?? string.Empty);
             }
             set
             {
