@@ -38,7 +38,7 @@ namespace Indexer
             }
         }
 
-        public IndexDoc() : base(new XDocument(new object[] { new XElement("index", new XAttribute("version", "1.0")) }))
+        public IndexDoc() : base(new XDocument(new XElement("index", new XAttribute("version", "1.0"))))
         {
         }
 
