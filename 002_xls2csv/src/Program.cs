@@ -151,9 +151,9 @@ namespace xls2csv
                     ds = excelReader.AsDataSet();
                 }
             }
-            catch (Exception col)
+            catch (Exception ex)
             {
-                Console.WriteLine(col.Message);
+                Console.WriteLine(ex.Message);
                 ds = null;
             }
 
